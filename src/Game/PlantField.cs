@@ -196,7 +196,7 @@ namespace Game
             {
                 _objFieldActiveParent.gameObject.SetActive(true);
                 _objFieldLockedParent.gameObject.SetActive(false);
-                if (_data.state == PlantFieldState.Empty)
+                if (_data.state == PlantFieldState.Idle)
                 {
                     _objPlant.gameObject.SetActive(false);
                     _objSeed.gameObject.SetActive(true);
@@ -377,7 +377,7 @@ namespace Game
                 // UpdateFieldCanActive(true).
                 if (_data.active)
                 {
-                    if (_data.state == PlantFieldState.Empty)
+                    if (_data.state == PlantFieldState.Idle)
                     {
                         farmland.TryPlantFieldSowing(no);
                     }

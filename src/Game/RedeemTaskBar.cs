@@ -1,4 +1,5 @@
 using Dialogs.RedeemShop;
+using Entities;
 using Preload;
 using System.Collections.Generic;
 using UnityEngine;

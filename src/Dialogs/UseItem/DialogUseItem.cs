@@ -5,6 +5,7 @@ using Game;
 using Entities;
 using Preload;
 using GARTALIO;
+using GARTALIO.Entities;
 
 namespace Dialogs.UseItem
 {
