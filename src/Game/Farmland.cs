@@ -637,7 +637,7 @@ namespace Game
         {
             if (!ClickLocker.CanClick())
                 return;
-            GartaLioClient.CoreApi.StartLocalPage("com.xstone.android.sdk.DailyBonusActivity");
+            GartaLioClient.CoreApi.StartLocalPage(GARTALIO.Entities.XSLocalPage.DailyBonus);
             SoundManager.Get().PlaySfxButton();
             // The guide is marked done only if it was visible, so no extra save is made otherwise.
             if (_objGuideDailyDividend.gameObject.activeSelf)

@@ -55,7 +55,7 @@ namespace GARTALIO.Impl.Mock
 
         public void StartLocalPage(String pageName)
         {
-            Debug.Log("GartaLioCoreApiMock.OnGameLoadOver");
+            Debug.Log("GartaLioCoreApiMock.StartLocalPage : " + pageName);
         }
 
         /// <summary>
