@@ -121,7 +121,7 @@ namespace Entities
             // The reset point is 05:00 on today's date taken at a +08:00 offset. For example, a
             // check at 06:00 with the last reset at 04:30 resets, and a later check the same day
             // does not.
-            DateTimeOffset todayResetTime = new DateTimeOffset(DateTime.Today.Ticks, TimeSpan.FromHours(8)).AddHours(5);
+            DateTimeOffset todayResetTime = new DateTimeOffset(GartaLioClient.CoreApi.CurrentTime().ToOffset(TimeSpan.FromHours(8)).Date, TimeSpan.FromHours(8)).AddHours(5);
             // With the default lastResetItemCountsTime of MinValue, a new save resets on its first
             // load.
             return GartaLioClient.CoreApi.CurrentTime() > todayResetTime && lastResetItemCountsTime < todayResetTime;
