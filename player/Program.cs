@@ -85,7 +85,7 @@ namespace Player
         /// <summary>
         /// A path starts at a root's name; a number picks that child index.
         /// </summary>
-        private static Transform Resolve(string path)
+        public static Transform Resolve(string path)
         {
             Transform current = null;
             foreach (var part in path.Split('/'))

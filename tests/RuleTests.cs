@@ -1,18 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using App;
+using Entities;
+using GARTALIO;
 using GARTALIO.Entities;
+using Newtonsoft.Json;
+using UnityEngine;
+using Utils;
 using Xunit;
+using static Tests.Play;
 
 namespace Tests
 {
+    /// <summary>
+    /// The rules, branches and error paths that the jobs rest on.
+    /// </summary>
     public class RuleTests
     {
         [Fact]
-        public void FlowerShopGroupParsesToZeroBasedPlantsAndCounts()
+        public void FlowerShopGroup_ParsesToZeroBasedPlants_AndABadPairThrows()
         {
-            var config = new XSFlowerShopConfig { countConfigsString = "1-5,4-2" };
-            var counts = config.GetCountConfigs();
-            Assert.Equal(2, counts.Count);
-            Assert.Equal((0, 5), (counts[0].plantNo, counts[0].plantCount));
-            Assert.Equal((3, 2), (counts[1].plantNo, counts[1].plantCount));
+            var counts = new XSFlowerShopConfig { countConfigsString = "1-5,4-2" }.GetCountConfigs();
+            Assert.Equal(new[] { (0, 5), (3, 2) }, counts.Select(c => (c.plantNo, c.plantCount)));
+            Assert.ThrowsAny<Exception>(() => new XSFlowerShopConfig { countConfigsString = "1" }.GetCountConfigs());
+        }
+
+        [Fact]
+        public void WithdrawInfo_SplitsNewUserTiersFromTheRestInOrder()
+        {
+            var info = JsonConvert.DeserializeObject<XSWithdrawInfo>("{\"fjAccount\":\"5\",\"withdrawConfigs\":[{\"id\":1,\"type\":1},{\"id\":2,\"type\":2},{\"id\":3,\"type\":1},{\"id\":4,\"type\":3}]}");
+            Assert.Equal(new[] { 1, 3 }, info.GetNewUserWithdrawConfigs().Select(c => c.id));
+            Assert.Equal(new[] { 2, 4 }, info.GetNoLimitWithdrawConfigs().Select(c => c.id));
+        }
+
+        [Fact]
+        public void Withdraw_WithNoNewUserTierLeft_SelectsNoneAndCannotCashOut()
+        {
+            var tiers = GartaLioClient.BusiApi.GetWithdrawInfo().GetNewUserWithdrawConfigs();
+            var residues = tiers.Select(c => c.residue).ToList();
+            tiers.ForEach(c => c.residue = 0);
+            try
+            {
+                Start();
+                Tap("GameUI/Amount/Btn");
+                const string bar = "DialogContainer/DialogWithdraw/Background/";
+                Assert.Equal("0", Text(bar + "FubiBar/BtnCash/Cost"));
+                Assert.False(Interactable(bar + "FubiBar/BtnCash"));
+                Assert.All(Enumerable.Range(0, tiers.Count), i => Assert.False(Interactable(bar + "CashBar/ContentBar/Content0/" + i + "/Background")));
+            }
+            finally
+            {
+                for (var i = 0; i < tiers.Count; i++)
+                {
+                    tiers[i].residue = residues[i];
+                }
+            }
+        }
+
+        [Fact]
+        public void Callback_DispatchesEachActionAndAdId()
+        {
+            Start(g => g.plantFieldStatus[0] = Plot(PlantFieldState.Growing));
+            var callback = UnityEngine.Object.FindObjectOfType<GartaLioCallback>();
+            callback.callback("{\"action\":\"toast\",\"jsonData\":{\"msg\":\"hello\"}}");
+            Assert.Equal("hello", Toast);
+            callback.callback("{\"action\":\"ad_error\"}");
+            Wait(1.2f);
+            Assert.Equal("视频加载失败，请稍后重试", Toast);
+            callback.callback("{\"action\":\"beans_add_sync\",\"jsonData\":{\"addAmount\":5,\"userAmount\":777}}");
+            Assert.Equal(777, Balance);
+            Obj("GameUI/Amount/Btn/Dot").SetActive(false);
+            callback.callback("{\"action\":\"withdraw_redot\",\"jsonData\":null}");
+            Assert.True(Active("GameUI/Amount/Btn/Dot"));
+            callback.callback("{\"action\":\"ad_play\"}");
+            callback.callback("{\"action\":\"no_such_action\"}");
+            callback.callback("{\"action\":\"ad_over\",\"jsonData\":{\"ad_id\":99,\"ad_type\":\"reward_video\",\"ad_source\":99}}");
+            Assert.Equal(10, GameData.Current.canUseBufferAddSpeedTimes);
+            callback.callback("{\"action\":\"ad_over\",\"jsonData\":{\"ad_id\":2,\"ad_type\":\"reward_video\",\"ad_source\":2}}");
+            Assert.Equal(9, GameData.Current.canUseBufferAddSpeedTimes);
+            Assert.Equal(TimeSpan.FromMinutes(5), GameData.Current.plantFieldStatus[0].stateTimeSpan);
+        }
+
+        [Fact]
+        public void FailedResults_ToastTheirMessages()
+        {
+            Start();
+            Tap("GameUI/Amount/Btn");
+            GartaLioClient.BusiApi.Withdraw(12345);
+            Assert.Equal("提现配置不存在", Toast);
+            Assert.Contains("eventId: cashPopInBtnFailCli", Output);
+            GartaLioClient.BusiApi.InvestReward(12345);
+            Wait(1.2f);
+            Assert.Equal("基金档位不存在", Toast);
+            Assert.Equal(100, Balance);
+        }
+
+        [Fact]
+        public void WebBridge_IgnoresUnknownBadOrDataLessRequests_AndRefusesAShortPayment()
+        {
+            var console = Console.Error;
+            var errors = new StringWriter();
+            Console.SetError(errors);
+            try
+            {
+                Start();
+                Tap("GameUI/BtnDuobao");
+                Do("page {\"invokeId\":\"1\",\"action\":\"no-such-action\"}");
+                Do("page not json");
+                Do("page {\"invokeId\":\"2\",\"action\":\"on-event\"}");
+                Assert.DoesNotContain("webview: js", Output);
+                Assert.Contains("WebApi Request Error: not json", errors.ToString());
+                Assert.Contains("WebApi Request Error: {\"invokeId\":\"2\"", errors.ToString());
+                Do("page {\"invokeId\":\"3\",\"action\":\"duobao-pay\"}");
+                Assert.Contains("{\"invokeId\":\"3\",\"status\":1,\"message\":\"金币余额不足\",\"data\":null}", Output);
+                Assert.Equal(100, Balance);
+            }
+            finally
+            {
+                Console.SetError(console);
+            }
+        }
+
+        [Fact]
+        public void ClickLocker_AllowsClicksOnlyOnceEveryLockIsUnlocked()
+        {
+            ClickLocker.Lock();
+            ClickLocker.Lock();
+            ClickLocker.Unlock();
+            Assert.False(ClickLocker.CanClick());
+            ClickLocker.Unlock();
+            Assert.True(ClickLocker.CanClick());
+        }
+
+        [Fact]
+        public void UserData_TemporaryAmountsChangeOnlyInTemporaryMode()
+        {
+            var user = new UserData { amount = 100 };
+            user.TemporaryAddAmount(5);
+            user.TemporarySetAmount(1);
+            Assert.Equal(100, user.GetAmount());
+            user.MakeTemporary();
+            user.TemporaryAddAmount(5);
+            Assert.Equal(105, user.GetAmount());
+            user.SetAmount(50);
+            user.TemporaryAddAmount(5);
+            Assert.Equal(50, user.GetAmount());
+        }
+
+        [Fact]
+        public void PoorTween_PingPongTurnsBackAndOneShotClamps()
+        {
+            var pingPong = new PoorTween(0, 1, 1, true, PoorTween.RepeatMode.PingPong);
+            var once = new PoorTween(0, 1, 1, false, PoorTween.RepeatMode.Normal);
+            Host.Frame(1.25f);
+            pingPong.Update();
+            once.Update();
+            Assert.Equal(0.75f, pingPong.GetCurrentValue(), 3);
+            Assert.Equal(1f, once.GetCurrentValue());
+            Host.Frame(1f);
+            pingPong.Update();
+            Assert.Equal(0.25f, pingPong.GetCurrentValue(), 3);
+        }
+
+        [Fact]
+        public void DailyReset_OnLoad_FillsMissingPlotsAndResetsOnlyWhenTheLastResetIsBeforeFiveAtPlusEight()
+        {
+            var now = DateTimeOffset.Now;
+            var fiveAtPlusEight = new DateTimeOffset(now.ToOffset(TimeSpan.FromHours(8)).Date, TimeSpan.FromHours(8)).AddHours(5);
+            foreach (var (lastReset, resets) in new[] { (fiveAtPlusEight.AddMinutes(-1), now > fiveAtPlusEight), (fiveAtPlusEight.AddMinutes(1), false) })
+            {
+                PlayerPrefs.SetString("save-data:game", JsonConvert.SerializeObject(new
+                {
+                    plantFieldStatus = new Dictionary<int, PlantFieldData> { [3] = new PlantFieldData { active = true, state = PlantFieldState.Ripe } },
+                    freeCoinReceivedTimes = 3,
+                    lastResetItemCountsTime = lastReset,
+                }));
+                var save = GameData.Load();
+                Assert.Equal(9, save.plantFieldStatus.Count);
+                Assert.Equal(PlantFieldState.Ripe, save.plantFieldStatus[3].state);
+                Assert.False(save.plantFieldStatus[0].active);
+                Assert.Equal(resets ? 0 : 3, save.freeCoinReceivedTimes);
+            }
         }
     }
 }
