@@ -153,19 +153,19 @@ namespace Player
         private static IEnumerable<GameObject> Walk(Transform top)
         {
             var tops = top == null ? Host.roots.Select(r => r.transform).ToList() : new List<Transform> { top };
-            return tops.SelectMany(t => Walk(t, 0)).Select(p => p.go);
+            return tops.SelectMany(WalkActive);
         }
 
-        private static IEnumerable<(GameObject go, int depth)> Walk(Transform t, int depth)
+        private static IEnumerable<GameObject> WalkActive(Transform t)
         {
             if (!t.gameObject.activeInHierarchy)
             {
                 yield break;
             }
-            yield return (t.gameObject, depth);
+            yield return t.gameObject;
             foreach (Transform child in t)
             {
-                foreach (var item in Walk(child, depth + 1))
+                foreach (var item in WalkActive(child))
                 {
                     yield return item;
                 }
