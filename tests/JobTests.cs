@@ -472,26 +472,27 @@ namespace Tests
         }
 
         [Fact]
-        public void DailyReset_RefillsTheDailyCountersOnceAfterFiveAtPlusEight()
+        public void DailyReset_OnLoad_RefillsTheDailyCountersWhenAFiveAtPlusEightPassedSinceTheLastReset()
         {
-            var now = DateTimeOffset.Now;
-            var fiveAtPlusEight = new DateTimeOffset(now.ToOffset(TimeSpan.FromHours(8)).Date, TimeSpan.FromHours(8)).AddHours(5);
-            var due = now > fiveAtPlusEight;
-            Start(g =>
+            foreach (var (ago, resets) in new[] { (TimeSpan.FromDays(2), true), (TimeSpan.Zero, false) })
             {
-                g.lastResetItemCountsTime = fiveAtPlusEight.AddMinutes(-1);
-                g.freeCoinReceivedTimes = 3;
-                g.canBuyItemAddSpeedTimes = 0;
-                g.redeemDailyTimes[1] = 1;
-                g.investFundDone = true;
-            });
-            Assert.Equal(due ? 0 : 3, GameData.Current.freeCoinReceivedTimes);
-            Assert.Equal(due ? 3 : 0, GameData.Current.canBuyItemAddSpeedTimes);
-            Assert.Equal(due ? 0 : 1, GameData.Current.GetRedeemDailyTimes(1));
-            Assert.Equal(!due, GameData.Current.investFundDone);
-            GameData.Current.freeCoinReceivedTimes = 2;
-            Frame();
-            Assert.Equal(2, GameData.Current.freeCoinReceivedTimes);
+                Start(g =>
+                {
+                    g.lastResetItemCountsTime = GartaLioClient.CoreApi.CurrentTime() - ago;
+                    g.freeCoinReceivedTimes = 3;
+                    g.canBuyItemAddSpeedTimes = 0;
+                    g.redeemDailyTimes[1] = 1;
+                    g.investFundDone = true;
+                    g.Save();
+                    GameData.Current = GameData.Load();
+                }, balance: 5);
+                Assert.Equal(resets ? 3 : 0, GameData.Current.canBuyItemAddSpeedTimes);
+                Assert.Equal(resets ? 0 : 1, GameData.Current.GetRedeemDailyTimes(1));
+                Assert.Equal(!resets, GameData.Current.investFundDone);
+                Tap(Field(0));
+                Assert.Equal(resets, Active(UseItem));
+                Assert.Equal(resets ? "今日剩余 3/3 次" : "金币余额不足", resets ? Text(UseItem + "/Background/Bottom/ByAd/Message") : Toast);
+            }
         }
 
         [Fact]

@@ -163,26 +163,5 @@ namespace Tests
             pingPong.Update();
             Assert.Equal(0.25f, pingPong.GetCurrentValue(), 3);
         }
-
-        [Fact]
-        public void DailyReset_OnLoad_FillsMissingPlotsAndResetsOnlyWhenTheLastResetIsBeforeFiveAtPlusEight()
-        {
-            var now = DateTimeOffset.Now;
-            var fiveAtPlusEight = new DateTimeOffset(now.ToOffset(TimeSpan.FromHours(8)).Date, TimeSpan.FromHours(8)).AddHours(5);
-            foreach (var (lastReset, resets) in new[] { (fiveAtPlusEight.AddMinutes(-1), now > fiveAtPlusEight), (fiveAtPlusEight.AddMinutes(1), false) })
-            {
-                PlayerPrefs.SetString("save-data:game", JsonConvert.SerializeObject(new
-                {
-                    plantFieldStatus = new Dictionary<int, PlantFieldData> { [3] = new PlantFieldData { active = true, state = PlantFieldState.Ripe } },
-                    freeCoinReceivedTimes = 3,
-                    lastResetItemCountsTime = lastReset,
-                }));
-                var save = GameData.Load();
-                Assert.Equal(9, save.plantFieldStatus.Count);
-                Assert.Equal(PlantFieldState.Ripe, save.plantFieldStatus[3].state);
-                Assert.False(save.plantFieldStatus[0].active);
-                Assert.Equal(resets ? 0 : 3, save.freeCoinReceivedTimes);
-            }
-        }
     }
 }

@@ -115,16 +115,16 @@ namespace Entities
         }
 
         // 每日凌晨5点刷新数量，记录最后一次刷新的时间
-        // 如果当前时间已超过今日凌晨5点并且上一次刷新时间在今日凌晨5点之前，则需要重置数量
+        // 如果上一次刷新时间在最近一次已过的凌晨5点（今日的，未到则昨日的）之前，则需要重置数量
         private bool NeedResetDailyFlags()
         {
-            // The reset point is 05:00 on today's date taken at a +08:00 offset. For example, a
-            // check at 06:00 with the last reset at 04:30 resets, and a later check the same day
-            // does not.
-            DateTimeOffset todayResetTime = new DateTimeOffset(GartaLioClient.CoreApi.CurrentTime().ToOffset(TimeSpan.FromHours(8)).Date, TimeSpan.FromHours(8)).AddHours(5);
+            // The reset point is the latest 05:00 at a +08:00 offset at or before now: today's once
+            // it has passed, else yesterday's. For example, a check at 06:00 or at 02:30 with the
+            // last reset two days before resets, and a later check before the next 05:00 does not.
+            DateTimeOffset resetTime = new DateTimeOffset(GartaLioClient.CoreApi.CurrentTime().ToOffset(TimeSpan.FromHours(8)).AddHours(-5).Date, TimeSpan.FromHours(8)).AddHours(5);
             // With the default lastResetItemCountsTime of MinValue, a new save resets on its first
             // load.
-            return GartaLioClient.CoreApi.CurrentTime() > todayResetTime && lastResetItemCountsTime < todayResetTime;
+            return lastResetItemCountsTime < resetTime;
         }
 
         // 重置每天要重置的数据
