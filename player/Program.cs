@@ -16,7 +16,7 @@ namespace Player
     /// </summary>
     public static class Program
     {
-        private const string Usage = "commands: wait SECONDS | tap PATH | key escape | show [PATH] | page JSON";
+        private const string Usage = "commands: wait SECONDS | tap PATH | key escape | show [PATH] | page JSON | pagenav URL";
 
         public static void Main()
         {
@@ -60,20 +60,29 @@ namespace Player
                     Host.PressKey(KeyCode.Escape);
                     break;
                 case "show":
-                    foreach (var go in Walk(arg == "" ? null : Resolve(arg)))
+                    var top = arg == "" ? null : Resolve(arg);
+                    if (arg == "" || top != null)
                     {
-                        Console.WriteLine(Describe(go));
+                        foreach (var go in Walk(top))
+                        {
+                            Console.WriteLine(Describe(go));
+                        }
                     }
                     break;
                 case "page":
+                case "pagenav":
                     var page = UnityEngine.Object.FindObjectOfType<WebViewObject>();
                     if (page == null)
                     {
                         Console.WriteLine("no web page is open");
                     }
-                    else
+                    else if (words[0] == "page")
                     {
                         page.ReceivePageMessage(arg);
+                    }
+                    else
+                    {
+                        page.LoadURL(arg);
                     }
                     break;
                 default:

@@ -22,8 +22,7 @@ namespace UnityEngine
 
     public enum FontStyle
     {
-        Normal,
-        Bold
+        Normal
     }
 
     public struct CharacterInfo

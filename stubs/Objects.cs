@@ -215,7 +215,6 @@ namespace UnityEngine
 
         public Quaternion localRotation
         {
-            get { return Quaternion.Euler(localEulerAngles); }
             set { localEulerAngles = value.eulerAngles; }
         }
 
@@ -284,7 +283,7 @@ namespace UnityEngine
 
         public Rect rect
         {
-            get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); }
+            get { return new Rect { height = sizeDelta.y }; }
         }
     }
 }

@@ -53,11 +53,6 @@ namespace UnityEngine
             get { return new Vector3(0, -1, 0); }
         }
 
-        public static Vector3 right
-        {
-            get { return new Vector3(1, 0, 0); }
-        }
-
         public static Vector3 operator +(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -124,18 +119,7 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x;
-        public float y;
-        public float width;
         public float height;
-
-        public Rect(float x, float y, float width, float height)
-        {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
-        }
     }
 
     public static class Mathf

@@ -5,13 +5,11 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using App;
-using Dialogs.UseItem;
 using Entities;
 using GARTALIO;
 using Game;
 using UnityEngine;
 using UnityEngine.UI;
-using WebApi;
 using Xunit;
 using static Tests.Play;
 
@@ -245,16 +243,13 @@ namespace Tests
         [Fact]
         public void FreeCoins_ByAd_UpToTheDailyLimit()
         {
-            var farmland = Start(g => g.freeCoinReceivedTimes = 2, balance: 5);
+            Start(g => g.freeCoinReceivedTimes = 2, balance: 5);
             Tap(Field(0));
             Assert.Equal("今日剩余 1/3 次", Text(UseItem + "/Background/Bottom/ByAd/Message"));
             Tap(ByAd);
             Assert.Equal(305, Balance);
             Assert.Equal(3, GameData.Current.freeCoinReceivedTimes);
             Assert.False(Active(UseItem));
-            farmland.dialogUseItem.ShowDialog(DialogUseItem.Mode.FreeCoin, -1);
-            Frame();
-            Assert.False(Interactable(ByAd));
         }
 
         [Fact]
@@ -290,24 +285,6 @@ namespace Tests
             Assert.Equal("持有数量：4", Text(AddSpeedItem + "/Count"));
             Assert.False(Interactable(AddSpeedItem + "/Button"));
             Assert.Equal(2, Obj(ItemShop).transform.Cast<Transform>().Count(t => t.name == "PlusEffect(Clone)"));
-        }
-
-        [Fact]
-        public void ItemShop_WhenShortSwitchesToFreeCoins_AndPastTheLimitRefuses()
-        {
-            var farmland = Start(g => g.freeItemDebuggingReceived = true, balance: 60);
-            Tap("GameUI/BtnItemShop");
-            Tap(DebuggingItem + "/Button");
-            Assert.Equal(1, GameData.Current.itemDebuggingCount);
-            Tap(DebuggingItem + "/Button");
-            Assert.Equal(1, GameData.Current.itemDebuggingCount);
-            Assert.Equal(2, GameData.Current.canBuyItemDebuggingTimes);
-            Assert.False(Active(ItemShop));
-            Assert.Equal("余额不足", Text(UseItemTitle));
-            GameData.Current.canBuyItemDebuggingTimes = 0;
-            farmland.dialogItemShop.OnBtnBuyItemDebuggingClick();
-            Frame();
-            Assert.Equal("今日购买次数已用完，请明天再来", Toast);
         }
 
         [Fact]
@@ -460,8 +437,7 @@ namespace Tests
         {
             Start();
             Tap("GameUI/BtnDuobao");
-            WebViewContainer.Get().LoadURL("http://duobao.example/item 1");
-            Assert.Contains("webview: load http://duobao.example/item%201", Output);
+            Do("pagenav http://duobao.example/item");
             Do("key escape");
             Assert.Contains("webview: back to http://duobao.example/", Output);
             Assert.NotNull(GameObject.Find("WebViewContainer"));

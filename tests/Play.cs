@@ -26,7 +26,9 @@ namespace Tests
         [ModuleInitializer]
         internal static void Init()
         {
-            Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "farm-tests-" + Guid.NewGuid() + ".json"));
+            var prefs = Path.Combine(Path.GetTempPath(), "farm-tests-" + Guid.NewGuid() + ".json");
+            Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => File.Delete(prefs);
             Scenes.Register();
         }
 

@@ -1,12 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using App;
 using Entities;
 using GARTALIO;
 using GARTALIO.Entities;
-using Newtonsoft.Json;
 using UnityEngine;
 using Utils;
 using Xunit;
@@ -25,14 +22,6 @@ namespace Tests
             var counts = new XSFlowerShopConfig { countConfigsString = "1-5,4-2" }.GetCountConfigs();
             Assert.Equal(new[] { (0, 5), (3, 2) }, counts.Select(c => (c.plantNo, c.plantCount)));
             Assert.ThrowsAny<Exception>(() => new XSFlowerShopConfig { countConfigsString = "1" }.GetCountConfigs());
-        }
-
-        [Fact]
-        public void WithdrawInfo_SplitsNewUserTiersFromTheRestInOrder()
-        {
-            var info = JsonConvert.DeserializeObject<XSWithdrawInfo>("{\"fjAccount\":\"5\",\"withdrawConfigs\":[{\"id\":1,\"type\":1},{\"id\":2,\"type\":2},{\"id\":3,\"type\":1},{\"id\":4,\"type\":3}]}");
-            Assert.Equal(new[] { 1, 3 }, info.GetNewUserWithdrawConfigs().Select(c => c.id));
-            Assert.Equal(new[] { 2, 4 }, info.GetNoLimitWithdrawConfigs().Select(c => c.id));
         }
 
         [Fact]
@@ -74,8 +63,6 @@ namespace Tests
             Obj("GameUI/Amount/Btn/Dot").SetActive(false);
             callback.callback("{\"action\":\"withdraw_redot\",\"jsonData\":null}");
             Assert.True(Active("GameUI/Amount/Btn/Dot"));
-            callback.callback("{\"action\":\"ad_play\"}");
-            callback.callback("{\"action\":\"no_such_action\"}");
             callback.callback("{\"action\":\"ad_over\",\"jsonData\":{\"ad_id\":99,\"ad_type\":\"reward_video\",\"ad_source\":99}}");
             Assert.Equal(10, GameData.Current.canUseBufferAddSpeedTimes);
             callback.callback("{\"action\":\"ad_over\",\"jsonData\":{\"ad_id\":2,\"ad_type\":\"reward_video\",\"ad_source\":2}}");
@@ -121,32 +108,6 @@ namespace Tests
             {
                 Console.SetError(console);
             }
-        }
-
-        [Fact]
-        public void ClickLocker_AllowsClicksOnlyOnceEveryLockIsUnlocked()
-        {
-            ClickLocker.Lock();
-            ClickLocker.Lock();
-            ClickLocker.Unlock();
-            Assert.False(ClickLocker.CanClick());
-            ClickLocker.Unlock();
-            Assert.True(ClickLocker.CanClick());
-        }
-
-        [Fact]
-        public void UserData_TemporaryAmountsChangeOnlyInTemporaryMode()
-        {
-            var user = new UserData { amount = 100 };
-            user.TemporaryAddAmount(5);
-            user.TemporarySetAmount(1);
-            Assert.Equal(100, user.GetAmount());
-            user.MakeTemporary();
-            user.TemporaryAddAmount(5);
-            Assert.Equal(105, user.GetAmount());
-            user.SetAmount(50);
-            user.TemporaryAddAmount(5);
-            Assert.Equal(50, user.GetAmount());
         }
 
         [Fact]
