@@ -98,7 +98,7 @@ namespace UnityEngine
             }
             foreach (var behaviour in Behaviours().Where(b => !b.started).ToList())
             {
-                if (Live(behaviour) && !behaviour.started)
+                if (Live(behaviour))
                 {
                     behaviour.started = true;
                     Call(behaviour, "Start");

@@ -23,6 +23,7 @@ namespace Tests
         private const string UseItem = "DialogContainer/DialogUseItem";
         private const string UseItemTitle = UseItem + "/Background/Title/Text";
         private const string ByAd = UseItem + "/Background/Bottom/ByAd/Button";
+        private const string ByAdMessage = UseItem + "/Background/Bottom/ByAd/Message";
         private const string ByItem = UseItem + "/Background/Bottom/ByItem/Button";
         private const string ItemShop = "DialogContainer/DialogItemShop";
         private const string AddSpeedItem = ItemShop + "/Background/Content/ParentItemAddSpeed/Background";
@@ -245,7 +246,7 @@ namespace Tests
         {
             Start(g => g.freeCoinReceivedTimes = 2, balance: 5);
             Tap(Field(0));
-            Assert.Equal("今日剩余 1/3 次", Text(UseItem + "/Background/Bottom/ByAd/Message"));
+            Assert.Equal("今日剩余 1/3 次", Text(ByAdMessage));
             Tap(ByAd);
             Assert.Equal(305, Balance);
             Assert.Equal(3, GameData.Current.freeCoinReceivedTimes);
@@ -467,7 +468,7 @@ namespace Tests
                 Assert.Equal(!resets, GameData.Current.investFundDone);
                 Tap(Field(0));
                 Assert.Equal(resets, Active(UseItem));
-                Assert.Equal(resets ? "今日剩余 3/3 次" : "金币余额不足", resets ? Text(UseItem + "/Background/Bottom/ByAd/Message") : Toast);
+                Assert.Equal(resets ? "今日剩余 3/3 次" : "金币余额不足", resets ? Text(ByAdMessage) : Toast);
             }
         }
 
