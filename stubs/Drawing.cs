@@ -33,6 +33,13 @@ namespace UnityEngine
     public class Font : Object
     {
         /// <summary>
+        /// The stand-in's font holds every glyph already, so there is nothing to load.
+        /// </summary>
+        public void RequestCharactersInTexture(string characters, int size, FontStyle style)
+        {
+        }
+
+        /// <summary>
         /// Every glyph advances by the size asked.
         /// </summary>
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)

@@ -394,6 +394,8 @@ namespace Tests
             Tap(Cash + "/Background/BtnBindWx");
             Assert.Equal("已绑定", Text(Cash + "/Background/BtnBindWx/Text"));
             Assert.False(Interactable(Cash + "/Background/BtnBindWx"));
+            Tap(Cash + "/BtnClose");
+            Assert.Contains("eventId: cashPopClose", Output);
         }
 
         [Fact]

@@ -25,14 +25,16 @@ namespace Tests
         }
 
         [Fact]
-        public void Withdraw_WithNoNewUserTierLeft_SelectsNoneAndCannotCashOut()
+        public void Withdraw_WithNoNewUserTierLeftOnReopen_SelectsNoneAndCannotCashOut()
         {
             var tiers = GartaLioClient.BusiApi.GetWithdrawInfo().GetNewUserWithdrawConfigs();
             var residues = tiers.Select(c => c.residue).ToList();
-            tiers.ForEach(c => c.residue = 0);
             try
             {
                 Start();
+                Tap("GameUI/Amount/Btn");
+                Tap("DialogContainer/DialogWithdraw/BtnClose");
+                tiers.ForEach(c => c.residue = 0);
                 Tap("GameUI/Amount/Btn");
                 const string bar = "DialogContainer/DialogWithdraw/Background/";
                 Assert.Equal("0", Text(bar + "FubiBar/BtnCash/Cost"));

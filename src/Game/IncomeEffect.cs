@@ -53,7 +53,7 @@ namespace Game
                 {
                     _state = 1;
                     _timer = 0.3f;
-                    _speed = new Vector3(Random.Range(-0.01f, -0.02f), Random.Range(0.03f, 0.04f), 1);
+                    _speed = new Vector3(Random.Range(-0.01f, -0.02f), Random.Range(0.03f, 0.04f), 0);
                 }
             }
             else if (_state == 1)
@@ -63,7 +63,7 @@ namespace Game
                 {
                     _state = 2;
                     _timer = 0.3f;
-                    _speed = new Vector3(Random.Range(-0.01f, -0.02f), Random.Range(-0.03f, -0.04f), 1);
+                    _speed = new Vector3(Random.Range(-0.01f, -0.02f), Random.Range(-0.03f, -0.04f), 0);
                 }
             }
             else if (_state == 2)

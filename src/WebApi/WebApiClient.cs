@@ -65,14 +65,14 @@ namespace WebApi
 
         private static void Close(WebViewContainer container, WebBridgeRequest request)
         {
-            container.Close();
             JsCallResponse(container, WebBridgeResponse.Ok(request));
+            container.Close();
         }
 
         private static void NavBack(WebViewContainer container, WebBridgeRequest request)
         {
-            container.NavBack();
             JsCallResponse(container, WebBridgeResponse.Ok(request));
+            container.NavBack();
         }
 
         /// <summary>

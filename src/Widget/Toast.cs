@@ -52,8 +52,9 @@ namespace Widget
         {
             _textMesh.text = text;
 
-            // Sums the glyph advances to size the background; characters missing from the font add
-            // nothing.
+            // Sums the glyph advances to size the background, after a dynamic font has loaded the
+            // text's characters; characters missing from the font add nothing.
+            _textMesh.font.RequestCharactersInTexture(text, _textMesh.fontSize, _textMesh.fontStyle);
             var width = 0.0f;
             foreach (var ch in _textMesh.text)
             {

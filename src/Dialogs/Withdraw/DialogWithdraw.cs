@@ -147,6 +147,7 @@ namespace Dialogs.Withdraw
             UpdateStep();
             if (!refresh)
             {
+                _currentSelectedTab = -1;
                 OnTabSelected(0);
             }
             else
@@ -223,7 +224,7 @@ namespace Dialogs.Withdraw
 
         public void HideDialog()
         {
-            GartaLioClient.CoreApi.OnEvent(" cashPopClose");
+            GartaLioClient.CoreApi.OnEvent("cashPopClose");
             _dialogWithdrawRecords.HideDialog();
             gameObject.SetActive(false);
         }

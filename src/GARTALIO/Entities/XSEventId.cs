@@ -7,7 +7,7 @@ namespace GARTALIO.Entities
     {
         public const string Level = "level";
         public const string CashPopOpen = "cashPopOpen";
-        public const string CashPopClose = " cashPopClose";
+        public const string CashPopClose = "cashPopClose";
         public const string CashPopInBtnSucCli = "cashPopInBtnSucCli";
         public const string CashPopInBtnFailCli = "cashPopInBtnFailCli";
         public const string WxBind = "WX_BIND";

@@ -39,11 +39,11 @@ namespace GARTALIO.Impl.Android
 
         public DateTimeOffset CurrentTime()
         {
-            // Native returns Unix milliseconds. ToOffset keeps the instant and only sets the
-            // offset to the zone's base offset, so daylight saving is not applied.
+            // Native returns Unix milliseconds. ToLocalTime keeps the instant and sets the local
+            // zone's offset at that instant, daylight saving included.
             var timestamp = _ajc.CallStatic<long>("currentTime");
             return DateTimeOffset.FromUnixTimeMilliseconds(timestamp)
-                .ToOffset(TimeZoneInfo.Local.BaseUtcOffset);
+                .ToLocalTime();
         }
 
         public bool IsNetworkAvailable()
