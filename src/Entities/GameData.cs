@@ -148,19 +148,19 @@ namespace Entities
 
         public static GameData Load()
         {
-            GameData SD;
+            GameData gameData;
             // A missing key yields null and blank text counts as no save; both start a new
             // GameData.
             string jsonStr = PlayerPrefs.GetString(KeySaveData, null);
             if (jsonStr == null || jsonStr.Trim().Equals(""))
             {
-                SD = new GameData();
+                gameData = new GameData();
             }
             else
             {
                 // Fields missing from older JSON keep their initializer values, because Json.NET
                 // fills a default-constructed object.
-                SD = JsonConvert.DeserializeObject<GameData>(jsonStr);
+                gameData = JsonConvert.DeserializeObject<GameData>(jsonStr);
             }
             bool needSave = false;
             // 补全缺少的地块数据
@@ -169,25 +169,25 @@ namespace Entities
             // every plot can be looked up.
             for (int i = 0; i < fieldCount; i++)
             {
-                if (!SD.plantFieldStatus.ContainsKey(i))
+                if (!gameData.plantFieldStatus.ContainsKey(i))
                 {
                     PlantFieldData pfd = new PlantFieldData();
-                    SD.plantFieldStatus[i] = pfd;
+                    gameData.plantFieldStatus[i] = pfd;
                     needSave = true;
                 }
             }
             // Checking at load means a game started after the reset time begins with fresh limits.
-            if (SD.NeedResetDailyFlags())
+            if (gameData.NeedResetDailyFlags())
             {
-                SD.ResetDailyFlags();
+                gameData.ResetDailyFlags();
                 needSave = true;
             }
             // Writes only when backfilling or the reset changed something.
             if (needSave)
             {
-                SD.Save();
+                gameData.Save();
             }
-            return SD;
+            return gameData;
         }
 
         public void Save()

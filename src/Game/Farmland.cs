@@ -362,7 +362,7 @@ namespace Game
             var plantFieldData = GameData.Current.plantFieldStatus[no];
             if (plantFieldData.active && plantFieldData.state == PlantFieldState.Growing)
             {
-                var bPlantFieldState = false;
+                var appearBugging = false;
                 // A bug can only appear while the shared counter is positive, and each appearance
                 // spends one. A probability of 1 or more always bugs without rolling, and 0 never
                 // does.
@@ -371,11 +371,11 @@ namespace Game
                     var plantFieldConfig = _fieldConfigs[no];
                     if (plantFieldConfig.buggingPr >= 1 || UnityEngine.Random.Range(0f, 1f) < plantFieldConfig.buggingPr)
                     {
-                        bPlantFieldState = true;
+                        appearBugging = true;
                     }
                 }
 
-                if (bPlantFieldState)
+                if (appearBugging)
                 {
                     GameData.Current.canAppearBuggingTimes--;
                     plantFieldData.state = PlantFieldState.Bugging;

@@ -20,10 +20,10 @@ namespace Title
 
         private void Awake()
         {
-            var tUi = GameObject.Find("UI").transform;
-            _objLoadingProgress = tUi.Find("Loading/Progress");
-            _objAlertNoNetwork = tUi.Find("AlertNoNetwork");
-            _objCheckNetwork = tUi.Find("CheckNetwork");
+            var objUI = GameObject.Find("UI").transform;
+            _objLoadingProgress = objUI.Find("Loading/Progress");
+            _objAlertNoNetwork = objUI.Find("AlertNoNetwork");
+            _objCheckNetwork = objUI.Find("CheckNetwork");
             
             _tweenLoading = new PoorTween(0, 1.1f, 1, false,
                 PoorTween.RepeatMode.Normal);

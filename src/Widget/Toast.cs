@@ -26,9 +26,9 @@ namespace Widget
 
         public static Toast Create(GameObject prefabToast, ToastManager toastManager)
         {
-            var go = Instantiate(prefabToast, toastManager.transform).transform;
-            go.name = "Toast";
-            var toast = go.GetComponent<Toast>();
+            var objToast = Instantiate(prefabToast, toastManager.transform).transform;
+            objToast.name = "Toast";
+            var toast = objToast.GetComponent<Toast>();
             toast._toastManager = toastManager;
             return toast;
         }

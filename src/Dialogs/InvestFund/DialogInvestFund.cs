@@ -24,7 +24,7 @@ namespace Dialogs.InvestFund
         private Transform _objBtnBuyText;
         private Transform _objCostAmount;
         private Transform _objContent;
-        private Transform _dialogIntro;
+        private Transform _objDialogIntro;
 
 
         private XSInvestConfig _config;
@@ -36,7 +36,7 @@ namespace Dialogs.InvestFund
             _objBtnBuyText = transform.Find("Banner/BtnBuy/Text");
             _objCostAmount = transform.Find("Banner/CostAmount");
             _objContent = transform.Find("List/Viewport/Content");
-            _dialogIntro = transform.Find("DialogIntro");
+            _objDialogIntro = transform.Find("DialogIntro");
             _config = GartaLioClient.BusiApi.GetInvestConfig();
         }
         
@@ -49,10 +49,10 @@ namespace Dialogs.InvestFund
         {
             // This lines the child count up with the config count. With 5 configs and 3 existing
             // rows, 2 are instantiated. With 3 configs and 5 rows, the last 2 are destroyed below.
-            var n = _config.fundConfigs.Count - _objContent.childCount;
-            if (n > 0)
+            var newChildCount = _config.fundConfigs.Count - _objContent.childCount;
+            if (newChildCount > 0)
             {
-                for (var i = 0; i < n; i++)
+                for (var i = 0; i < newChildCount; i++)
                 {
                     Instantiate(prefabMultipleChild, _objContent);
                 }
@@ -206,14 +206,14 @@ namespace Dialogs.InvestFund
         public void OnBtnShowDialogIntroClick()
         {
             if (!ClickLocker.CanClick()) return;
-            _dialogIntro.gameObject.SetActive(true);
+            _objDialogIntro.gameObject.SetActive(true);
             SoundManager.Get().PlaySfxButton();
         }
 
         public void OnBtnHideDialogIntroClick()
         {
             if (!ClickLocker.CanClick()) return;
-            _dialogIntro.gameObject.SetActive(false);
+            _objDialogIntro.gameObject.SetActive(false);
             SoundManager.Get().PlaySfxButton();
         }
     }

@@ -58,8 +58,8 @@ namespace Dialogs.InvestFund
         /// </summary>
         private void UpdateStep()
         {
-            var diffTime = TimeSpan.FromMinutes(_fundConfig.times);
-            var value = diffTime;
+            var targetTimeSpan = TimeSpan.FromMinutes(_fundConfig.times);
+            var value = targetTimeSpan;
             var receiveEnable = false;
             string receiveText;
             if (GameData.Current.investFundDone)
@@ -67,7 +67,7 @@ namespace Dialogs.InvestFund
                 // A claimed tier shows a full bar regardless of the time it has stored.
                 if (GameData.Current.investFundReceiveFlags[_fundConfig.id])
                 {
-                    value = diffTime;
+                    value = targetTimeSpan;
                     receiveEnable = false;
                     receiveText = "已领取";
                 }
@@ -76,9 +76,9 @@ namespace Dialogs.InvestFund
                     value = GameData.Current.investFundOnlineTimeSpans[_fundConfig.id];
                     // Progress is clamped to the target. With times 30 and 45 minutes stored, the
                     // row shows 30/30 with a fill of 1 and a claim label.
-                    if (value >= diffTime)
+                    if (value >= targetTimeSpan)
                     {
-                        value = diffTime;
+                        value = targetTimeSpan;
                         receiveText = "领 取";
                     }
                     else
@@ -98,9 +98,9 @@ namespace Dialogs.InvestFund
                 receiveText = "未投资";
             }
 
-            _textTimeSpan.text = (int) value.TotalMinutes + "/" + diffTime.TotalMinutes + "分钟";
-            // The fill runs from 0 to 1 because value never exceeds diffTime.
-            _imgProgressValue.fillAmount = (float)(value.TotalSeconds / diffTime.TotalSeconds);
+            _textTimeSpan.text = (int) value.TotalMinutes + "/" + targetTimeSpan.TotalMinutes + "分钟";
+            // The fill runs from 0 to 1 because value never exceeds targetTimeSpan.
+            _imgProgressValue.fillAmount = (float)(value.TotalSeconds / targetTimeSpan.TotalSeconds);
             _btnReceive.interactable = receiveEnable;
             var colorText = _textReceive.color;
             // Disabled buttons show their text at half opacity.

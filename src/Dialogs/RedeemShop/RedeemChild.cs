@@ -90,8 +90,8 @@ namespace Dialogs.RedeemShop
         {
             // Checked every frame so the button disables as soon as HandleRedeemResult raises the
             // daily count to the cap.
-            var grayAlpha = _config.type == 1 && GameData.Current.GetRedeemDailyTimes(_config.id) >= _config.times;
-            _objBtnRedeem.GetComponent<Button>().interactable = !grayAlpha;
+            var dailyLimitReached = _config.type == 1 && GameData.Current.GetRedeemDailyTimes(_config.id) >= _config.times;
+            _objBtnRedeem.GetComponent<Button>().interactable = !dailyLimitReached;
         }
 
         public void OnBtnRedeemClick()

@@ -20,7 +20,7 @@ namespace Dialogs.Withdraw
         private int _currentSelectedChildPosition = -1;
         private bool _tabSelected;
 
-        public void SetupDate(DialogWithdraw dialog, bool refresh, int mode, List<XSWithdrawConfig> configs)
+        public void SetupData(DialogWithdraw dialog, bool refresh, int mode, List<XSWithdrawConfig> configs)
         {
             _dialog = dialog;
             _mode = mode;
@@ -78,13 +78,13 @@ namespace Dialogs.Withdraw
                 if (i < _configs.Count)
                 {
                     var cashChild = child.GetComponent<CashChild>();
-                    var proxyData = _configs[i];
+                    var config = _configs[i];
                     var enable = true;
                     if (_mode == 1)
                     {
                         enable = i >= newUserWithdrawConfigPosition;
                     }
-                    cashChild.SetupData(this, i, proxyData, newUserWithdrawConfig, enable);
+                    cashChild.SetupData(this, i, config, newUserWithdrawConfig, enable);
                 }
                 else
                 {

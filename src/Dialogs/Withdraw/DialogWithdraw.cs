@@ -97,11 +97,11 @@ namespace Dialogs.Withdraw
             //新用户提现
             var contentBar0 = _objCashContentBar.GetChild(0);
             var cc0 = contentBar0.GetComponent<CashContent>();
-            cc0.SetupDate(this, refresh, 1, _withdrawInfo.GetNewUserWithdrawConfigs());
+            cc0.SetupData(this, refresh, 1, _withdrawInfo.GetNewUserWithdrawConfigs());
             //免费福币提现
             var contentBar1 = _objCashContentBar.GetChild(1);
             var cc1 = contentBar1.GetComponent<CashContent>();
-            cc1.SetupDate(this, refresh, 2, _withdrawInfo.GetNoLimitWithdrawConfigs());
+            cc1.SetupData(this, refresh, 2, _withdrawInfo.GetNoLimitWithdrawConfigs());
         }
 
         void UpdateStep()

@@ -36,17 +36,17 @@ namespace Dialogs.Withdraw
                 }
             }
             //刷新所有显示对象
-            float childHightTotal = 0;
+            float childHeightTotal = 0;
             for (int i = 0; i < _objContent.childCount; ++i)
             {
                 var child = _objContent.GetChild(i);
                 if (i < _records.Count)
                 {
                     var recordChild = child.GetComponent<RecordChild>();
-                    var proxyData = _records[i];
-                    recordChild.SetupData(proxyData);
+                    var record = _records[i];
+                    recordChild.SetupData(record);
                     var childRect = child.GetComponent<RectTransform>();
-                    childHightTotal += childRect.rect.height;
+                    childHeightTotal += childRect.rect.height;
                 }
                 else
                 {
@@ -57,7 +57,7 @@ namespace Dialogs.Withdraw
             var contentRect = _objContent.GetComponent<RectTransform>();
             // The scroll content height is the sum of the kept rows' heights: three rows of 120
             // give 360. Destroyed rows are not counted.
-            contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, childHightTotal);
+            contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, childHeightTotal);
         }
 
         public void ShowDialog(List<XSWithdrawRecord> records)

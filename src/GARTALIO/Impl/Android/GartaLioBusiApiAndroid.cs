@@ -81,8 +81,8 @@ namespace GARTALIO.Impl.Android
 
         public XSInvestConfig GetInvestConfig()
         {
-            string invConfig = _ajc.CallStatic<string>("getInvestConfig");
-            return JsonConvert.DeserializeObject<XSInvestConfig>(invConfig);
+            string investConfigStr = _ajc.CallStatic<string>("getInvestConfig");
+            return JsonConvert.DeserializeObject<XSInvestConfig>(investConfigStr);
         }
 
         public bool Invest()
@@ -118,8 +118,8 @@ namespace GARTALIO.Impl.Android
 
         public XSVideoRewardConfig GetVideoRewardConfig()
         {
-            string tvAcConfig = _ajc.CallStatic<string>("getVideoRewardConfig");
-            return JsonConvert.DeserializeObject<XSVideoRewardConfig>(tvAcConfig);
+            string videoRewardConfigStr = _ajc.CallStatic<string>("getVideoRewardConfig");
+            return JsonConvert.DeserializeObject<XSVideoRewardConfig>(videoRewardConfigStr);
         }
 
         public int ReceiveVideoReward()

@@ -340,8 +340,8 @@ namespace GARTALIO.Impl.Mock
         /// </summary>
         public bool Payment(int source, int amount)
         {
-            int id = GetUserAmount();
-            if (id < amount)
+            int userAmount = GetUserAmount();
+            if (userAmount < amount)
             {
                 return false;
             }            
