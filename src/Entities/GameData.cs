@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using GARTALIO;
+using GARTALIO.Entities;
 
 namespace Entities
 {
@@ -89,7 +90,7 @@ namespace Entities
                 // Only plant number 8 is reported, and the reported level is that plant's total
                 // stored count after the addition.
                 GartaLioClient.BusiApi.ReportLevel(plantStore[plantNo]);
-                GartaLioClient.CoreApi.OnEvent("level", new Dictionary<string, string>() { { "source", plantStore[plantNo].ToString() } });
+                GartaLioClient.CoreApi.OnEvent(XSEventId.Level, new Dictionary<string, string>() { { "source", plantStore[plantNo].ToString() } });
             }
         }
 

@@ -30,56 +30,56 @@ namespace GARTALIO
             var action = result[ResultKeyAction].ToObject<String>();
             // "ad_play" and "ad_cd" are accepted but do nothing, and any action not listed here is
             // ignored.
-            if ("ad_play".Equals(action))
+            if (XSAction.AdPlay.Equals(action))
             {
 
-            } else if ("ad_error".Equals(action))
+            } else if (XSAction.AdError.Equals(action))
             {
                 ToastManager.ShowText("视频加载失败，请稍后重试");
-            } else if ("ad_over".Equals(action))
+            } else if (XSAction.AdOver.Equals(action))
             {
                 var data = result[ResultKeyData].ToObject<XSAdResultData>();
                 HandleAdOverReward(data);
-            } else if ("ad_cd".Equals(action))
+            } else if (XSAction.AdCd.Equals(action))
             {
                 
-            } else if ("beans_add_sync".Equals(action))
+            } else if (XSAction.BeansChanged.Equals(action))
             {
                 var data = result[ResultKeyData].ToObject<XSBeansChangedResultData>();
                 // Only the new total is applied; addAmount is not read.
                 UserData.Current.SetAmount(data.userAmount);
             }
-            else if ("sell".Equals(action))
+            else if (XSAction.Sell.Equals(action))
             {
                 var data = result[ResultKeyData].ToObject<XSSellResultData>();
                 farmland.dialogRedeemShop.HandleRedeemResult(data);
             }
-            else if ("invest".Equals(action))
+            else if (XSAction.Invest.Equals(action))
             {
                 var data = result[ResultKeyData].ToObject<XSInvestResultData>();
                 farmland.dialogInvestFund.HandleRewardResult(data);
             }
-            else if ("withdraw".Equals(action))
+            else if (XSAction.Withdraw.Equals(action))
             {
                 var data = result[ResultKeyData].ToObject<XSWithdrawResultData>();
                 farmland.dialogWithdraw.HandleWithdrawResult(data);
             }
-            else if ("withdraw_record".Equals(action))
+            else if (XSAction.WithdrawRecord.Equals(action))
             {
                 var data = result[ResultKeyData].ToObject<XSWithdrawRecordResultData>();
                 farmland.dialogWithdraw.HandleWithdrawRecordResult(data);
             }
-            else if ("wxbind".Equals(action))
+            else if (XSAction.WxBind.Equals(action))
             {
                 var data = result[ResultKeyData].ToObject<XSWxBindResultData>();
                 farmland.dialogWithdraw.HandleWxBindResult(data);
             }
-            else if ("toast".Equals(action))
+            else if (XSAction.Toast.Equals(action))
             {
                 var data = result[ResultKeyData].ToObject<XSToastResultData>();
                 ToastManager.ShowText(data.msg);
             }
-            else if ("withdraw_redot".Equals(action))
+            else if (XSAction.WithdrawRedot.Equals(action))
             {
                 // This action carries no data, so jsonData may be null.
                 farmland.ShowWithdrawDot();
@@ -112,7 +112,7 @@ namespace GARTALIO
         /// </summary>
         public void HandleAdOverReward(XSAdResultData data)
         {
-            if(1 == data.id)
+            if(XSAdSource.FreeCoin == data.id)
             {
                 farmland.dialogUseItem.HideDialog();
                 // On the mock, ReceiveVideoReward already raises beans_add_sync, which sets the
@@ -123,12 +123,12 @@ namespace GARTALIO
                 GameData.Current.Save();
                 SoundManager.Get().PlaySfxSuccess(); 
             }
-            else if(2 == data.id)
+            else if(XSAdSource.PlantBufferAddSpeed == data.id)
             {
                 farmland.dialogUseItem.HideDialog();
                 farmland.UseItemBufferAddSpeed();
             }
-            else if(3 == data.id)
+            else if(XSAdSource.PlantAddSpeed == data.id)
             {
                 farmland.dialogUseItem.HideDialog();
                 // fieldNo is read after HideDialog, so hiding the dialog must leave it set.
@@ -137,11 +137,11 @@ namespace GARTALIO
                     false
                 );
             }
-            else if(4 == data.id)
+            else if(XSAdSource.InvestFundAddSpeed == data.id)
             {
                 farmland.dialogInvestFund.HandleAddSpeedReward();
             }
-            else if(5 == data.id)
+            else if(XSAdSource.PlantDebugging == data.id)
             {
                 farmland.dialogUseItem.HideDialog();
                 farmland.UseItemDebugging(

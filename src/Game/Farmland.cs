@@ -17,6 +17,7 @@ using Preload;
 using WebApi;
 using Widget;
 using GARTALIO;
+using GARTALIO.Entities;
 
 namespace Game
 {
@@ -44,8 +45,8 @@ namespace Game
         public DialogItemShop dialogItemShop;
         public DialogWithdraw dialogWithdraw;
         private List<PlantFieldConfig> _fieldConfigs;
-        private GARTALIO.Entities.XSVideoRewardConfig _videoRewardConfig;
-        private GARTALIO.Entities.XSDuobaoConfig _duobaoConfig;
+        private XSVideoRewardConfig _videoRewardConfig;
+        private XSDuobaoConfig _duobaoConfig;
 
         private void Awake()
         {
@@ -254,7 +255,7 @@ namespace Game
                 // in that branch, so a declined payment changes neither the balance nor the field.
                 UserData.Current.MakeTemporary();
                 // The payment id is offset by the field number, so each field has its own id.
-                if (GartaLioClient.BusiApi.Payment(111 + no, plantFieldConfig.unlockPrice))
+                if (GartaLioClient.BusiApi.Payment(XSAdSource.PayPlantFieldUnlockStart + no, plantFieldConfig.unlockPrice))
                 {
                     hasMoney = true;
                     UserData.Current.TemporaryAddAmount(-plantFieldConfig.unlockPrice);
@@ -309,7 +310,7 @@ namespace Game
                 var plantFieldConfig = _fieldConfigs[no];
                 var hasMoney = false;
                 UserData.Current.MakeTemporary();
-                if (GartaLioClient.BusiApi.Payment(121 + no, plantFieldConfig.seedPrice))
+                if (GartaLioClient.BusiApi.Payment(XSAdSource.PayPlantFieldSeedStart + no, plantFieldConfig.seedPrice))
                 {
                     hasMoney = true;
                     UserData.Current.TemporaryAddAmount(-plantFieldConfig.seedPrice);
@@ -323,7 +324,7 @@ namespace Game
                     GameData.Current.Save();
                     // Event names are 1-based ("plant1" for field 0), and the source value is
                     // offset by the field number.
-                    GartaLioClient.CoreApi.OnEvent("plant" + (no + 1), new Dictionary<string, string>() {{"source", (1001 + no).ToString()}});
+                    GartaLioClient.CoreApi.OnEvent(XSEventId.PlantPrefix + (no + 1), new Dictionary<string, string>() {{"source", (XSAdSource.PlantStart + no).ToString()}});
                     _plantFields[no].OnPlantFieldSowing(plantFieldData);
                     SoundManager.Get().PlaySfxSpend();
                 }
@@ -465,7 +466,7 @@ namespace Game
                 plantFieldData.stateStartTime = GartaLioClient.CoreApi.CurrentTime();
                 plantFieldData.stateTimeSpan = TimeSpan.Zero;
                 GameData.Current.Save();
-                GartaLioClient.CoreApi.OnEvent("harvest", new Dictionary<string, string>() {{"source", "1025"}});
+                GartaLioClient.CoreApi.OnEvent(XSEventId.Harvest, new Dictionary<string, string>() {{"source", XSAdSource.Harvest.ToString()}});
                 _plantFields[no].OnPlantFieldRipe(plantFieldData, coinCount);
                 PlayPlantAndCoinRaiseAnimation(no, plantFieldConfig.incomePlantCount, coinCount);
                 SoundManager.Get().PlaySfxGetGold();
@@ -625,7 +626,7 @@ namespace Game
         {
             if (!ClickLocker.CanClick())
                 return;
-            GartaLioClient.CoreApi.OnEvent("treasure", new Dictionary<string, string>() {{"source", "1021"}});
+            GartaLioClient.CoreApi.OnEvent(XSEventId.Treasure, new Dictionary<string, string>() {{"source", XSAdSource.Treasure.ToString()}});
             WebViewContainer.Get().LoadURL(_duobaoConfig.url);
             SoundManager.Get().PlaySfxButton();
         }
@@ -637,7 +638,7 @@ namespace Game
         {
             if (!ClickLocker.CanClick())
                 return;
-            GartaLioClient.CoreApi.StartLocalPage(GARTALIO.Entities.XSLocalPage.DailyBonus);
+            GartaLioClient.CoreApi.StartLocalPage(XSLocalPage.DailyBonus);
             SoundManager.Get().PlaySfxButton();
             // The guide is marked done only if it was visible, so no extra save is made otherwise.
             if (_objGuideDailyDividend.gameObject.activeSelf)

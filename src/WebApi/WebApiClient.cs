@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using GARTALIO;
+using GARTALIO.Entities;
 
 namespace WebApi
 {
@@ -119,8 +120,8 @@ namespace WebApi
             
             if (success)
             {
-                GartaLioClient.CoreApi.OnEvent("treasureJoin",
-                    new Dictionary<string, string> { {"source", 1023.ToString()} });
+                GartaLioClient.CoreApi.OnEvent(XSEventId.TreasureJoin,
+                    new Dictionary<string, string> { {"source", XSAdSource.TreasureJoin.ToString()} });
                 JsCallResponse(container, WebBridgeResponse.Ok(request));
             }
             else

@@ -158,12 +158,12 @@ namespace Dialogs.ItemShop
             UpdateStep();
             // Paired with the close call in HideDialog, which takes the same arguments. Every exit
             // goes through HideDialog, so the two stay balanced.
-            GartaLioClient.AdApi.OnGameWindowShow(105, 1);
+            GartaLioClient.AdApi.OnGameWindowShow(XSAdSource.BannerDialogItemShop, 1);
         }
 
         public void HideDialog()
         {
-            GartaLioClient.AdApi.OnGameWindowClose(105, 1);
+            GartaLioClient.AdApi.OnGameWindowClose(XSAdSource.BannerDialogItemShop, 1);
             gameObject.SetActive(false);
         }
 
@@ -206,7 +206,7 @@ namespace Dialogs.ItemShop
                 // MakeTemporary comes before Payment, and the local balance drops by the price
                 // only when Payment returns true.
                 UserData.Current.MakeTemporary();
-                if (GartaLioClient.BusiApi.Payment(131, GameItemConfig.PriceOfItemAddSpeed()))
+                if (GartaLioClient.BusiApi.Payment(XSAdSource.PayItemAddSpeed, GameItemConfig.PriceOfItemAddSpeed()))
                 {
                     UserData.Current.TemporaryAddAmount(-GameItemConfig.PriceOfItemAddSpeed());
                     // Purchase count and stock change and are saved only after a successful
@@ -263,7 +263,7 @@ namespace Dialogs.ItemShop
                     return;
                 }
                 UserData.Current.MakeTemporary();
-                if (GartaLioClient.BusiApi.Payment(132, GameItemConfig.PriceOfItemDebugging()))
+                if (GartaLioClient.BusiApi.Payment(XSAdSource.PayItemDebugging, GameItemConfig.PriceOfItemDebugging()))
                 {
                     UserData.Current.TemporaryAddAmount(-GameItemConfig.PriceOfItemDebugging());
                     GameData.Current.canBuyItemDebuggingTimes--;

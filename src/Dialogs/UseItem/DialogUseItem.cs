@@ -183,19 +183,19 @@ namespace Dialogs.UseItem
         {
             if (mode == Mode.FreeCoin)
             {
-                return 101;
+                return XSAdSource.BannerDialogFreeCoin;
             }
             else if (mode == Mode.AddSpeed)
             {
-                return 103;
+                return XSAdSource.BannerDialogUseItemAddSpeed;
             }
             else if (mode == Mode.BufferAddSpeed)
             {
-                return 102;
+                return XSAdSource.BannerDialogUseItemBufferAddSpeed;
             }
             else if (mode == Mode.Debugging)
             {
-                return 103;
+                return XSAdSource.BannerDialogUseItemDebugging;
             }
             return -1;
         }
@@ -247,21 +247,21 @@ namespace Dialogs.UseItem
             // Ad buttons leave the dialog open.
             if (mode == Mode.FreeCoin)
             {
-                GartaLioClient.AdApi.ShowAd(1, "reward_video");
+                GartaLioClient.AdApi.ShowAd(XSAdSource.FreeCoin, XSAdType.RewardVideo);
             }
             else if (mode == Mode.AddSpeed)
             {
-                GartaLioClient.AdApi.ShowAd(3, "reward_video");
+                GartaLioClient.AdApi.ShowAd(XSAdSource.PlantAddSpeed, XSAdType.RewardVideo);
             }
             else if (mode == Mode.BufferAddSpeed)
             {
                 // The speedup event is logged before the ad is shown.
-                GartaLioClient.CoreApi.OnEvent("speedup", new Dictionary<string, string> { { "source", "1024" } });
-                GartaLioClient.AdApi.ShowAd(2, "reward_video");
+                GartaLioClient.CoreApi.OnEvent(XSEventId.Speedup, new Dictionary<string, string> { { "source", XSAdSource.Speedup.ToString() } });
+                GartaLioClient.AdApi.ShowAd(XSAdSource.PlantBufferAddSpeed, XSAdType.RewardVideo);
             }
             else if (mode == Mode.Debugging)
             {
-                GartaLioClient.AdApi.ShowAd(5, "reward_video");
+                GartaLioClient.AdApi.ShowAd(XSAdSource.PlantDebugging, XSAdType.RewardVideo);
             }
             Widget.SoundManager.Get().PlaySfxButton();
         }

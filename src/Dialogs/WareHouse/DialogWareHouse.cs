@@ -4,6 +4,8 @@ using UnityEngine.UI;
 using Game;
 using Entities;
 using Preload;
+using GARTALIO;
+using GARTALIO.Entities;
 
 namespace Dialogs.WareHouse
 {
@@ -63,12 +65,12 @@ namespace Dialogs.WareHouse
             UpdateDisplay();
             // Counts are read once on show, not every frame. Show and Hide pass the same
             // arguments, so the window events pair up.
-            GARTALIO.GartaLioClient.AdApi.OnGameWindowShow(106, 1);
+            GartaLioClient.AdApi.OnGameWindowShow(XSAdSource.BannerDialogWareHouse, 1);
         }
 
         public void HideDialog()
         {
-            GARTALIO.GartaLioClient.AdApi.OnGameWindowClose(106, 1);
+            GartaLioClient.AdApi.OnGameWindowClose(XSAdSource.BannerDialogWareHouse, 1);
             gameObject.SetActive(false);
         }
 

@@ -173,13 +173,13 @@ namespace Dialogs.Withdraw
             if (data.code == 0)
             {
                 Widget.ToastManager.ShowText("提现成功");
-                GARTALIO.GartaLioClient.CoreApi.OnEvent("cashPopInBtnSucCli");
+                GartaLioClient.CoreApi.OnEvent(XSEventId.CashPopInBtnSucCli);
                 Widget.SoundManager.Get().PlaySfxSpend();
             }
             else
             {
                 Widget.ToastManager.ShowText(data.msg);
-                GARTALIO.GartaLioClient.CoreApi.OnEvent("cashPopInBtnFailCli");
+                GartaLioClient.CoreApi.OnEvent(XSEventId.CashPopInBtnFailCli);
                 Widget.SoundManager.Get().PlaySfxFail();
             }
             // Reloads with refresh set, so the current tab and the unlimited tab's selection are
@@ -219,12 +219,12 @@ namespace Dialogs.Withdraw
             gameObject.SetActive(true);
             _dialogWithdrawRecords.HideDialog();
             ReloadDisplay(false);
-            GartaLioClient.CoreApi.OnEvent("cashPopOpen");
+            GartaLioClient.CoreApi.OnEvent(XSEventId.CashPopOpen);
         }
 
         public void HideDialog()
         {
-            GartaLioClient.CoreApi.OnEvent("cashPopClose");
+            GartaLioClient.CoreApi.OnEvent(XSEventId.CashPopClose);
             _dialogWithdrawRecords.HideDialog();
             gameObject.SetActive(false);
         }
@@ -246,7 +246,7 @@ namespace Dialogs.Withdraw
         public void OnBtnWxBindClick()
         {
             if (!App.ClickLocker.CanClick()) { return; }
-            GARTALIO.GartaLioClient.CoreApi.OnEvent("WX_BIND");
+            GartaLioClient.CoreApi.OnEvent(XSEventId.WxBind);
             GartaLioClient.BusiApi.WxBind();
             Widget.SoundManager.Get().PlaySfxButton();
         }

@@ -20,22 +20,22 @@ namespace GARTALIO.Impl.Mock
                 type = type,
                 source = source,
             };
-            GartaLioCallback.MockCallback("ad_over", result);
+            GartaLioCallback.MockCallback(XSAction.AdOver, result);
         }
 
         public void OnGameWindowShow(int source, int mode)
         {
-            Debug.Log("GartaLioAdApiMock.OnGameWindowShow");
+            Debug.Log(LogTag + ".OnGameWindowShow");
         }
 
         public void OnGameWindowClose(int source, int mode)
         {
-            Debug.Log("GartaLioAdApiMock.OnGameWindowClose");
+            Debug.Log(LogTag + ".OnGameWindowClose");
         }
 
         public void TryFullVideo(int source)
         {
-            Debug.Log("GartaLioAdApiMock.TryFullVideo");
+            Debug.Log(LogTag + ".TryFullVideo");
         }
     }
 }

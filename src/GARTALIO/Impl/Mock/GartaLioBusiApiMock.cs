@@ -122,8 +122,8 @@ namespace GARTALIO.Impl.Mock
                 addAmount = amount,
                 userAmount = _userAmount.Value,
             };
-            GartaLioCallback.MockCallback("beans_add_sync",data);
-            GartaLioCallback.MockCallback("withdraw_redot", null);
+            GartaLioCallback.MockCallback(XSAction.BeansChanged,data);
+            GartaLioCallback.MockCallback(XSAction.WithdrawRedot, null);
         }
         
         public int GetBeansAmount()
@@ -165,7 +165,7 @@ namespace GARTALIO.Impl.Mock
                     {code = 1, msg = "提现配置不存在", refresh = true};
             }
 
-            GartaLioCallback.MockCallback("withdraw", data);
+            GartaLioCallback.MockCallback(XSAction.Withdraw, data);
         }
         
         /// <summary>
@@ -173,7 +173,7 @@ namespace GARTALIO.Impl.Mock
         /// </summary>
         public void GetWithdrawRecord(int maxId)
         {
-            GartaLioCallback.MockCallback("withdraw_record", WithdrawRecordResultData);
+            GartaLioCallback.MockCallback(XSAction.WithdrawRecord, WithdrawRecordResultData);
         }
 
         private bool _isWxBind = false;
@@ -194,7 +194,7 @@ namespace GARTALIO.Impl.Mock
             {
                 code = 0, msg="成功"
             };
-            GartaLioCallback.MockCallback("wxbind", data);
+            GartaLioCallback.MockCallback(XSAction.WxBind, data);
         }
 
         public bool IsBonusShow()
@@ -209,7 +209,7 @@ namespace GARTALIO.Impl.Mock
 
         public void ReportLevel(int level)
         {
-            Debug.Log("GartaLioBusiApiMock.ReportLevel : " + level);
+            Debug.Log(LogTag + ".ReportLevel : " + level);
         }
 
         public List<XSFlowerShopConfig> GetFlowerShopConfigs()
@@ -241,7 +241,7 @@ namespace GARTALIO.Impl.Mock
                     id = id,
                     msg = "鲜花组合不存在",
                 };
-                GartaLioCallback.MockCallback("sell", failedData);
+                GartaLioCallback.MockCallback(XSAction.Sell, failedData);
             }
             else
             {
@@ -252,7 +252,7 @@ namespace GARTALIO.Impl.Mock
                     amount = config.sellPrice,
                     msg = "成功",
                 };
-                GartaLioCallback.MockCallback("sell", successData);
+                GartaLioCallback.MockCallback(XSAction.Sell, successData);
                 ModifyAndNotifyUserAmount(config.sellPrice);
             }
         }
@@ -302,7 +302,7 @@ namespace GARTALIO.Impl.Mock
                     id = id,
                     msg = "基金档位不存在",
                 };
-                GartaLioCallback.MockCallback("invest", failedData);
+                GartaLioCallback.MockCallback(XSAction.Invest, failedData);
             }
             else
             {
@@ -313,7 +313,7 @@ namespace GARTALIO.Impl.Mock
                     amount = config.price,
                     msg = "成功",
                 };
-                GartaLioCallback.MockCallback("invest", successData);
+                GartaLioCallback.MockCallback(XSAction.Invest, successData);
                 ModifyAndNotifyUserAmount(config.price);
             }
         }

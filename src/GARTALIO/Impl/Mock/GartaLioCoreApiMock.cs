@@ -17,7 +17,7 @@ namespace GARTALIO.Impl.Mock
         public void OnEvent(string eventId)
         {
             Debug.Log($"===============\n"+
-                      $"GartaLioCoreApiMock.onEvent\n" +
+                      $"{LogTag}.onEvent\n" +
                       $"eventId: {eventId}\n" +
                       $"===============\n");
         }
@@ -26,7 +26,7 @@ namespace GARTALIO.Impl.Mock
         {
             var eventDataStr = JsonConvert.SerializeObject(eventData);
             Debug.Log($"===============\n"+
-                      $"GartaLioCoreApiMock.onEvent\n" +
+                      $"{LogTag}.onEvent\n" +
                       $"eventId: {eventId}\n" +
                       $"eventData: \n{eventDataStr}\n" +
                       $"===============\n");
@@ -50,12 +50,12 @@ namespace GARTALIO.Impl.Mock
 
         public void OnGameLoadOver()
         {
-            Debug.Log("GartaLioCoreApiMock.OnGameLoadOver");
+            Debug.Log(LogTag + ".OnGameLoadOver");
         }
 
         public void StartLocalPage(String pageName)
         {
-            Debug.Log("GartaLioCoreApiMock.StartLocalPage : " + pageName);
+            Debug.Log(LogTag + ".StartLocalPage : " + pageName);
         }
 
         /// <summary>
