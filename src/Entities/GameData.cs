@@ -172,8 +172,7 @@ namespace Entities
             {
                 if (!gameData.plantFieldStatus.ContainsKey(i))
                 {
-                    PlantFieldData pfd = new PlantFieldData();
-                    gameData.plantFieldStatus[i] = pfd;
+                    gameData.plantFieldStatus[i] = new PlantFieldData();
                     needSave = true;
                 }
             }

@@ -26,7 +26,7 @@ namespace Utils
         /// </summary>
         private static bool IsPointerOverUIObject(Vector2 screenPosition)
         {
-            PointerEventData eventDataCurrentPosition = new PointerEventData(EventSystem.current) { position = new Vector2(screenPosition.x, screenPosition.y) };
+            PointerEventData eventDataCurrentPosition = new PointerEventData(EventSystem.current) { position = screenPosition };
             System.Collections.Generic.List<RaycastResult> results = new System.Collections.Generic.List<RaycastResult>();
             EventSystem.current.RaycastAll(eventDataCurrentPosition, results);
             return results.Count > 0;

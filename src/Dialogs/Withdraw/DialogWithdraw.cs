@@ -109,7 +109,7 @@ namespace Dialogs.Withdraw
             _objAmountTextCoin.GetComponent<Text>().text = UserData.Current.GetAmount().ToString();
             // The amount is shown as yuan at 10000 to one: 12345 becomes "约：1.23元" and 0 becomes
             // "约：0.00元".
-            _objAmountTextRMB.GetComponent<Text>().text = "约：" + (((float)UserData.Current.GetAmount()) / 10000).ToString("#0.00") + "元";
+            _objAmountTextRMB.GetComponent<Text>().text = "约：" + ((float)UserData.Current.GetAmount() / 10000).ToString("#0.00") + "元";
             _objFubiAmount.GetComponent<Text>().text = _withdrawInfo.fjAccount.ToString();
         }
 
@@ -138,7 +138,7 @@ namespace Dialogs.Withdraw
                 _withdrawInfo = new XSWithdrawInfo()
                 {
                     fjAccount = 0,
-                    withdrawConfigs = new System.Collections.Generic.List<XSWithdrawConfig>()
+                    withdrawConfigs = new List<XSWithdrawConfig>()
                 };
             }
             // The contents must get their configs before a tab is selected, because selecting a
